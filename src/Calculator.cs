@@ -6,9 +6,6 @@ using System.Windows;
 
 namespace AlveRio.RPNCalculatorNet
 {
-    public delegate void SetInputFieldHandler(double value);
-    public delegate void ErrorHandler(string message);
-
     /// <summary>
     /// Core RPN engine. CurrentInput holds a typed value not yet pushed; NaN means no pending
     /// input, so every operation first checks NaN to decide whether the operand comes from the
