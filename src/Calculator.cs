@@ -110,6 +110,7 @@ namespace AlveRio.RPNCalculatorNet
                 case "LN":                    
                 case "SQUARE":
                 case "SQRT":
+                case "FACTORIAL":
                     ExecuteUnaryOperator(operatorName);                    
                     break;
                 case "PI":

@@ -305,8 +305,8 @@ namespace AlveRio.RPNCalculatorNet {
 
       /// <summary>
       /// Characters valid in the current base are appended to the input; all others are treated as
-      /// operator or edit keys. Every key is marked handled, so the read-only input box never
-      /// receives text itself.
+      /// operator or edit keys. Every key is marked handled, so the input box never receives typed
+      /// text itself.
       /// </summary>
       private void Window_PreviewTextInput(object sender, TextCompositionEventArgs e) {
          if (!IsValidChar(e.Text)) {
@@ -390,6 +390,7 @@ namespace AlveRio.RPNCalculatorNet {
 
       private void DigitCommand_Executed(object sender, ExecutedRoutedEventArgs e) {
          InputTextBox.Text += e.Parameter as string;
+         EditingCommands.MoveToLineEnd.Execute(null, InputTextBox);
          InputTextBox.Focus();
          Calculator_Error("");
       }

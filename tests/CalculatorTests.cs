@@ -88,6 +88,7 @@ namespace AlveRio.RPNCalculatorNet.Tests
         [InlineData("LN", Math.E, 1)]
         [InlineData("SQUARE", 4, 16)]
         [InlineData("SQRT", 16, 4)]
+        [InlineData("FACTORIAL", 5, 120)]
         public void UnaryOperator_AppliesToPendingInput(string op, double input, double expected)
         {
             Run(input, op);
