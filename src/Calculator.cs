@@ -290,12 +290,11 @@ namespace AlveRio.RPNCalculatorNet
                     result = 1.0 / value;
                     break;
                 case "SIN":
-                    // The input is converted to radians even for the hyperbolic forms, and the
-                    // hyperbolic flag applies to one operation only.
-                    value = ToRadians(value);
+                    // Only the circular forms take an angle, so only they convert it to radians;
+                    // the hyperbolic flag applies to one operation only.
                     if (!IsHyperbolic)
                     {
-                        result = Math.Sin(value);
+                        result = Math.Sin(ToRadians(value));
                     }
                     else
                     {
@@ -306,10 +305,9 @@ namespace AlveRio.RPNCalculatorNet
                     result = Math.Round(result, 14);
                     break;
                 case "COS":
-                    value = ToRadians(value);
                     if (!IsHyperbolic)
                     {
-                        result = Math.Cos(value);
+                        result = Math.Cos(ToRadians(value));
                     }
                     else
                     {
@@ -319,10 +317,9 @@ namespace AlveRio.RPNCalculatorNet
                     result = Math.Round(result, 14);
                     break;
                 case "TAN":
-                    value = ToRadians(value);
                     if (!IsHyperbolic)
                     {
-                        result = Math.Tan(value);
+                        result = Math.Tan(ToRadians(value));
                     }
                     else
                     {
@@ -377,10 +374,14 @@ namespace AlveRio.RPNCalculatorNet
                     break;
             }
 
-            // On NaN or infinity the result is dropped; the popped operand is not restored, though
-            // UNDO can bring it back.
+            // On NaN or infinity the result is dropped and an operand popped from the stack goes
+            // back onto it.
             if (double.IsNaN(result) || double.IsInfinity(result) || double.IsNegativeInfinity(result) || double.IsPositiveInfinity(result))
             {
+                if (requiredArgCount == 1)
+                {
+                    _stack.Push(value);
+                }
                 OnError("Invalid input.");
                 return;
             }

@@ -107,7 +107,20 @@ namespace AlveRio.RPNCalculatorNet.Tests
             Run(double.NaN, "SQRT");
 
             Assert.Equal("Invalid input.", _error);
-            Assert.Equal(new[] { 7.0 }, _calc.Stack);
+            Assert.Equal(new[] { 7.0, -1.0 }, _calc.Stack);
+        }
+
+        [Theory]
+        [InlineData("SIN", 1.1752011936438)]
+        [InlineData("COS", 1.5430806348152)]
+        [InlineData("TAN", 0.7615941559558)]
+        public void Hyperbolic_TakesPlainNumberAndAppliesOnce(string op, double expected)
+        {
+            _calc.IsHyperbolic = true;
+            Run(1, op);
+
+            Assert.Equal(expected, _calc.Stack[0], 12);
+            Assert.False(_calc.IsHyperbolic);
         }
 
         [Fact]
