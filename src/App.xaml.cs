@@ -63,7 +63,8 @@ namespace AlveRio.RPNCalculatorNet
 
 		/// <summary>
 		/// Matches by process name and exact executable path; returns IntPtr.Zero when no other
-		/// copy runs. MainModule can throw for processes the caller may not inspect.
+		/// copy runs. Processes whose MainModule the caller may not inspect (another user's or
+		/// another bitness) are skipped.
 		/// </summary>
 		public static IntPtr GetRunningInstance()
 		{			
@@ -74,9 +75,15 @@ namespace AlveRio.RPNCalculatorNet
 			{			
 				if (processes[i].Id != current.Id)
 				{
-					if (processes[i].MainModule.FileName == current.MainModule.FileName)
+					try
 					{
-						return processes[i].MainWindowHandle;
+						if (processes[i].MainModule.FileName == current.MainModule.FileName)
+						{
+							return processes[i].MainWindowHandle;
+						}
+					}
+					catch (System.ComponentModel.Win32Exception)
+					{
 					}
 				}
 			}
@@ -109,14 +116,14 @@ namespace AlveRio.RPNCalculatorNet
       
         /// <summary>
         /// Shows the message, overwrites Crash.txt with the message and stack trace, marks it
-        /// handled, then exits. If the crash happened before AppFolder was set, Path.Combine
-        /// receives null.
+        /// handled, then exits. If the crash happened before AppFolder was set, Crash.txt goes to
+        /// the working directory, as Config.xml would.
         /// </summary>
         private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
             MessageBox.Show(String.Format("RMPCalculator crashed with forllowing message.\n\t{0}\n" +
                 "Check the file Crash.txt for more details.", e.Exception.Message), "RPMCalculator crash");
-            using (StreamWriter sw = File.CreateText(Path.Combine(AppFolder, "Crash.txt")))
+            using (StreamWriter sw = File.CreateText(Path.Combine(AppFolder ?? "", "Crash.txt")))
             {
                 sw.WriteLine(e.Exception.Message);
                 sw.WriteLine("STACKTRACE:");

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.IO;
 using System.Xml.Linq;
@@ -85,8 +86,8 @@ namespace AlveRio.RPNCalculatorNet
         public static void Save()
         {
             var configElement = new XElement("RPNCalculator_Config",
-                new XElement("WindowPosition", WindowPosition.ToString()),
-                new XElement("WindowSize", WindowSize.ToString()),
+                new XElement("WindowPosition", WindowPosition.ToString(CultureInfo.InvariantCulture)),
+                new XElement("WindowSize", WindowSize.ToString(CultureInfo.InvariantCulture)),
                 new XElement("NumberBase", Base),
                 new XElement("NumberFormat", NumberStringFormat),
                 new XElement("DecimalPlaces", DecimalPlaces),
