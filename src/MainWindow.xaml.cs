@@ -192,6 +192,10 @@ namespace AlveRio.RPNCalculatorNet {
                   default:
                      throw new ArgumentException("Invalid operation.");
                }
+            } else if (Math.Abs(value) >= long.MaxValue) {
+               // Beyond a long's range, infinity included, the digits below can't be built, so the
+               // value is shown in decimal.
+               formatted = value.ToString("G", CultureInfo.InvariantCulture);
             } else {
                StringBuilder sb = new StringBuilder();
                // The sign is handled separately because Convert.ToString on a negative long yields
@@ -253,6 +257,9 @@ namespace AlveRio.RPNCalculatorNet {
 
             if (Config.Base == NumberBase.Dec) {
                result = double.Parse(text, CultureInfo.InvariantCulture);
+            } else if (text[0] == '-') {
+               // Format writes the sign of a negative value before its digits in every base.
+               result = -Parse(text.Substring(1));
             } else {
                int fractionIndex = text.IndexOf('.');
                if (fractionIndex < 0) {
@@ -290,6 +297,14 @@ namespace AlveRio.RPNCalculatorNet {
          }
 
          return result;
+      }
+
+      /// <summary>
+      /// True when the input box holds text that Parse rejected: it is not "no input", so no
+      /// command may take it as such.
+      /// </summary>
+      private bool IsInputMalformed() {
+         return double.IsNaN(_calc.CurrentInput) && !string.IsNullOrEmpty(InputTextBox.Text);
       }
 
       /// <summary>
@@ -370,10 +385,13 @@ namespace AlveRio.RPNCalculatorNet {
 
       /// <summary>
       /// Pending input is handed to the calculator before the operation so it can use it as an
-      /// operand.
+      /// operand; input that can't be parsed stops the operation and stays for correction.
       /// </summary>
       private void ExecuteOperation(string name) {
          _calc.CurrentInput = Parse(InputTextBox.Text);
+         if (IsInputMalformed()) {
+            return;
+         }
          _calc.ExecuteCommand(name);
          InputTextBox.Clear();
       }
@@ -389,6 +407,10 @@ namespace AlveRio.RPNCalculatorNet {
       }
 
       private void DigitCommand_Executed(object sender, ExecutedRoutedEventArgs e) {
+         // The decimal point button keeps the one-point rule of the keyboard's decimal sign.
+         if (e.Parameter as string == "." && InputTextBox.Text.IndexOf('.') >= 0) {
+            return;
+         }
          InputTextBox.Text += e.Parameter as string;
          EditingCommands.MoveToLineEnd.Execute(null, InputTextBox);
          InputTextBox.Focus();
@@ -418,8 +440,12 @@ namespace AlveRio.RPNCalculatorNet {
                break;
             default:
                // Other stack commands first push any pending input with ENTER, so they act on the
-               // full stack.
+               // full stack. CLA takes no operand, so only it still runs on input that can't be
+               // parsed.
                _calc.CurrentInput = Parse(InputTextBox.Text);
+               if (IsInputMalformed() && command != "CLA") {
+                  break;
+               }
                if (!double.IsNaN(_calc.CurrentInput)) {
                   _calc.ExecuteCommand("ENTER");
                   InputTextBox.Clear();
@@ -431,12 +457,14 @@ namespace AlveRio.RPNCalculatorNet {
 
       /// <summary>
       /// Pending input is pushed before the base changes, because it was typed in the old base and
-      /// could not be parsed in the new one.
+      /// could not be parsed in the new one; input that can't be parsed is dropped, not pushed.
       /// </summary>
       private void BaseCommand_Executed(object sender, ExecutedRoutedEventArgs e) {
          if (!string.IsNullOrEmpty(InputTextBox.Text)) {
             _calc.CurrentInput = Parse(InputTextBox.Text);
-            _calc.ExecuteCommand("ENTER");
+            if (!IsInputMalformed()) {
+               _calc.ExecuteCommand("ENTER");
+            }
             InputTextBox.Clear();
          }
          Config.Base = (NumberBase)Enum.Parse(typeof(NumberBase), (string)e.Parameter);
@@ -445,16 +473,21 @@ namespace AlveRio.RPNCalculatorNet {
 
       private void OperationCommand_Executed(object sender, ExecutedRoutedEventArgs e) {
          string command = (string)e.Parameter;
+         _calc.CurrentInput = Parse(InputTextBox.Text);
+         if (IsInputMalformed()) {
+            return;
+         }
          // A plain trig operation turns hyperbolic mode off in the UI; the calculator's
-         // IsHyperbolic flag is left as the calculator handles it.
+         // IsHyperbolic flag is left for that operation and follows the button again after it,
+         // also when the operation failed.
          if (command == "SIN" || command == "COS" || command == "TAN") {
             SinButton.Content = "sin";
             CosButton.Content = "cos";
             TanButton.Content = "tan";
             HyperbolicButton.IsChecked = false;
          }
-         _calc.CurrentInput = Parse(InputTextBox.Text);
          _calc.ExecuteCommand((string)e.Parameter);
+         _calc.IsHyperbolic = HyperbolicButton.IsChecked == true;
          InputTextBox.Clear();
       }
 
@@ -510,12 +543,14 @@ namespace AlveRio.RPNCalculatorNet {
 
       /// <summary>
       /// Pending input is pushed before the unit changes so it is read in the unit it was typed
-      /// for.
+      /// for; input that can't be parsed is dropped, not pushed.
       /// </summary>
       private void AngleUnitCommand_Executed(object sender, ExecutedRoutedEventArgs e) {
          if (!string.IsNullOrEmpty(InputTextBox.Text)) {
             _calc.CurrentInput = Parse(InputTextBox.Text);
-            _calc.ExecuteCommand("ENTER");
+            if (!IsInputMalformed()) {
+               _calc.ExecuteCommand("ENTER");
+            }
             InputTextBox.Clear();
          }
          Config.AngleUnit = (AngleUnit)Enum.Parse(typeof(AngleUnit), (string)e.Parameter);
@@ -590,11 +625,15 @@ namespace AlveRio.RPNCalculatorNet {
          switch (e.Key)  {
             case System.Windows.Input.Key.Up:
                _calc.CurrentInput = Parse(InputTextBox.Text);
-               _calc.ExecuteCommand("ROTATEUP");
+               if (!IsInputMalformed()) {
+                  _calc.ExecuteCommand("ROTATEUP");
+               }
                break;
             case System.Windows.Input.Key.Down:
                _calc.CurrentInput = Parse(InputTextBox.Text);
-               _calc.ExecuteCommand("ROTATEDOWN");
+               if (!IsInputMalformed()) {
+                  _calc.ExecuteCommand("ROTATEDOWN");
+               }
                break;
             case System.Windows.Input.Key.Escape:
                Close();
