@@ -408,11 +408,12 @@ namespace AlveRio.RPNCalculatorNet {
 
       private void DigitCommand_Executed(object sender, ExecutedRoutedEventArgs e) {
          // The decimal point button keeps the one-point rule of the keyboard's decimal sign.
-         if (e.Parameter as string == "." && InputTextBox.Text.IndexOf('.') >= 0) {
-            return;
+         if (e.Parameter as string == ".") {
+            ProcessDecimalSign();
+         } else {
+            InputTextBox.Text += e.Parameter as string;
+            EditingCommands.MoveToLineEnd.Execute(null, InputTextBox);
          }
-         InputTextBox.Text += e.Parameter as string;
-         EditingCommands.MoveToLineEnd.Execute(null, InputTextBox);
          InputTextBox.Focus();
          Calculator_Error("");
       }
