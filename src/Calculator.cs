@@ -229,8 +229,8 @@ namespace AlveRio.RPNCalculatorNet
 
             // Reads the left operand before popping: index 1 when both come from the stack, index
             // 0 when the input is the right operand.
-            double review = _stack.ElementAt<double>(requiredArgCount - 1);
-            double producedInput = (requiredArgCount == 2) ? _stack.Pop() : CurrentInput;            
+            double leftOperand = _stack.ElementAt<double>(requiredArgCount - 1);
+            double rightOperand = (requiredArgCount == 2) ? _stack.Pop() : CurrentInput;            
             _stack.Pop();
 
             double output = double.NaN;
@@ -238,24 +238,24 @@ namespace AlveRio.RPNCalculatorNet
             switch (operatorName)
             {
                 case "ADD" :
-                    output = review + producedInput;
+                    output = leftOperand + rightOperand;
                     break;
                 case "SUBTRACT":
-                    output = review - producedInput;
+                    output = leftOperand - rightOperand;
                     break;
                 case "MULTIPLY" :
-                    output = review * producedInput;
+                    output = leftOperand * rightOperand;
                     break;
                 case "DIVIDE" :
                     // Division by zero yields infinity, which is pushed; the unary path rejects
                     // such results but this one does not.
-                    output = review / producedInput;
+                    output = leftOperand / rightOperand;
                     break;
                 case "POWER":
-                    output = Math.Pow(review, producedInput);
+                    output = Math.Pow(leftOperand, rightOperand);
                     break;
                 case "XROOT":
-                    output = Math.Pow(review, 1 / producedInput);
+                    output = Math.Pow(leftOperand, 1 / rightOperand);
                     break;
                 default :
                     break;
@@ -376,7 +376,7 @@ namespace AlveRio.RPNCalculatorNet
 
             // On NaN or infinity the result is dropped and an operand popped from the stack goes
             // back onto it.
-            if (double.IsNaN(result) || double.IsInfinity(result) || double.IsNegativeInfinity(result) || double.IsPositiveInfinity(result))
+            if (double.IsNaN(result) || double.IsInfinity(result))
             {
                 if (requiredArgCount == 1)
                 {
