@@ -126,8 +126,7 @@ namespace AlveRio.RPNCalculatorNet {
       private void UpdateStack() {
          var sb = new StringBuilder();
 
-         foreach (var number in _calc.Stack) {
-            double value = (double)number;
+         foreach (double value in _calc.Stack) {
             if (sb.Length == 0) {
                sb.Append(Format(value));
             } else {
@@ -166,7 +165,7 @@ namespace AlveRio.RPNCalculatorNet {
       /// exponent letter match typed input.
       /// </summary>
       private string Format(double value) {
-         string formatted = "ToDo";
+         string formatted;
 
          if (double.IsNaN(value)) {
             formatted = "";
@@ -451,7 +450,7 @@ namespace AlveRio.RPNCalculatorNet {
                   _calc.ExecuteCommand("ENTER");
                   InputTextBox.Clear();
                }
-               _calc.ExecuteCommand(e.Parameter as string);
+               _calc.ExecuteCommand(command);
                break;
          }
       }
@@ -487,7 +486,7 @@ namespace AlveRio.RPNCalculatorNet {
             TanButton.Content = "tan";
             HyperbolicButton.IsChecked = false;
          }
-         _calc.ExecuteCommand((string)e.Parameter);
+         _calc.ExecuteCommand(command);
          _calc.IsHyperbolic = HyperbolicButton.IsChecked == true;
          InputTextBox.Clear();
       }
@@ -539,7 +538,7 @@ namespace AlveRio.RPNCalculatorNet {
 
       private bool ShowFixedDigitsWindow() {
          var w = new FixedDigitsWindow() { Owner = this };
-         return (bool)(w.ShowDialog() ?? false);
+         return w.ShowDialog() ?? false;
       }
 
       /// <summary>
