@@ -37,7 +37,7 @@ namespace AlveRio.RPNCalculatorNet
         /// <summary>
         /// A left click on the address opens the same context menu a right click would.
         /// </summary>
-        private void textBlock3_MouseUp(object sender, MouseButtonEventArgs e)
+        private void MailLinkField_MouseUp(object sender, MouseButtonEventArgs e)
         {
             MailLinkField.ContextMenu.IsOpen = true;
         }
@@ -66,7 +66,7 @@ namespace AlveRio.RPNCalculatorNet
             }
         }
 
-        private void MenuItem_DefaulEmailApp_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_DefaultEmailApp_Click(object sender, RoutedEventArgs e)
         {            
             Process.Start("mailto:support@mail.example");
         }
