@@ -38,8 +38,8 @@ namespace AlveRio.RPNCalculatorNet
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
-            var p = GetRunningInstance();
-            if (p == IntPtr.Zero)
+            var runningWindow = GetRunningInstance();
+            if (runningWindow == IntPtr.Zero)
             {
                 AppFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\RPNCalculator\";
                 if (!Directory.Exists(AppFolder))
@@ -53,8 +53,8 @@ namespace AlveRio.RPNCalculatorNet
             }
             else
             {
-                OpenIcon(p);
-                SetForegroundWindow(p);
+                OpenIcon(runningWindow);
+                SetForegroundWindow(runningWindow);
                 Current.Shutdown(1);
             }
 
